@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class PlayerMovement : MonoBehaviour
+{
+    public static bool isgameOver;
+}

@@ -1,0 +1,5 @@
+public enum PoolType
+{
+    ObstacleRow,
+    ObstacleTile,
+}

@@ -1,0 +1,6 @@
+public enum obspattern
+{
+    None,
+    TypePlay,
+    TypeTrigger,
+}
