@@ -294,7 +294,7 @@ public class ObstaclePattern : MonoBehaviour
         }
     }
     
-    private void OnDissable()
+    private void OnDisable()
     {
         for (int i = 0; i < childbox.Length; i++)
         {
