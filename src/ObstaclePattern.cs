@@ -71,14 +71,14 @@ public class ObstaclePattern : MonoBehaviour
         // therefore lands on a random box.
         for (int i = 0; i < ChildBoxList.Length; i++)
         {
-            var tempDate = ChildBoxList[i];
+            var tempBox = ChildBoxList[i];
             int randomindex = UnityEngine.Random.Range(i, ChildBoxList.Length);
             ChildBoxList[i] = ChildBoxList[randomindex];
             ChildBoxList[i].GetComponent<MeshRenderer>().material.color = colorLerping.GetColorforObstacle(i);
             
             ObstacleID = i;
 
-            ChildBoxList[randomindex] = tempDate;
+            ChildBoxList[randomindex] = tempBox;
         }   
             for (int j = 0; j < childbox.Length; j++)
             {
