@@ -264,14 +264,14 @@ public class ObstaclePattern : MonoBehaviour
         yield return new WaitForSeconds(0.1f);
         
         float timeToStart = Time.time;
-        float tempTime = 0;
+        float height = 0;
 
-        while (tempTime < end.y-.1f)
+        while (height < end.y-.1f)
         {
             // Lerp clamps at end.y and t doubles elapsed time, so the rise takes 0.5 s. The loop
             // stops once the height passes end.y minus 0.1, for example 1.9 for a 0-to-2 rise.
-            tempTime = Mathf.Lerp(start.y, end.y, (Time.time - timeToStart) * 2f);
-            cube.transform.position = new Vector3(start.x, tempTime, start.z);
+            height = Mathf.Lerp(start.y, end.y, (Time.time - timeToStart) * 2f);
+            cube.transform.position = new Vector3(start.x, height, start.z);
             yield return null;
         }
         
