@@ -13,7 +13,7 @@ public class ObstacleTile : MonoBehaviour
     public Animator anim;
     public GameObject diamondCollectable;
     public bool DoubleIdle;
-    bool value;
+    bool isLeft;
     bool isColliding = true;
 
     void Start()
@@ -30,7 +30,7 @@ public class ObstacleTile : MonoBehaviour
         diamondCollectable.SetActive(true);
         isColliding = true;
         // True for about half of activations. It fixes the left or right side for this pass.
-        value = UnityEngine.Random.Range(-2f, 2f) > 0;
+        isLeft = UnityEngine.Random.Range(-2f, 2f) > 0;
         setObstacle();
     }
 
@@ -38,7 +38,7 @@ public class ObstacleTile : MonoBehaviour
     {
         if (DoubleIdle)
         {
-            if (!value)
+            if (!isLeft)
             {
                 if (anim != null)
                     anim.SetTrigger(Constants.EnableRight);
@@ -64,7 +64,7 @@ public class ObstacleTile : MonoBehaviour
                 // Play jumps straight to the state. TypeTrigger goes through the controller's
                 // transitions instead.
                 case obspattern.TypePlay:
-                    if (value)
+                    if (isLeft)
                     {
                         anim.Play(Constants.EnableLeft);
                     }
@@ -74,7 +74,7 @@ public class ObstacleTile : MonoBehaviour
                     }
                     break;
                 case obspattern.TypeTrigger:
-                    if (value)
+                    if (isLeft)
                     {
                         anim.SetTrigger(Constants.EnableLeft);
                     }
